@@ -1,0 +1,78 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Net;
+using System.Net.Cache;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Xml;
+
+public class NetworkManager {
+    public static async Task<System.DateTime> GetTimeAsync() {
+        try {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
+            request.Method = "GET";
+            request.Accept = "text/html, application/xhtml+xml, */*";
+            request.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
+            request.ContentType = "application/x-www-form-urlencoded";
+            request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
+            HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
+            if (response.StatusCode == HttpStatusCode.OK) {
+                string t = response.Headers["date"];
+                var newT = DateTime.ParseExact(t, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
+                return newT; 
+            } else {
+                WWW w = await Task.Factory.StartNew(() => {
+                    return new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+                });
+                string s = w.text.Substring(2);
+                w.Dispose();
+                DateTime start = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+                return start.AddMilliseconds(Convert.ToDouble(s));
+            }
+        } catch (Exception) {
+            return System.DateTime.MinValue;
+        }
+    }
+    public static async Task<string> GetIP() {
+        try {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://icanhazip.com/");
+            request.Method = "GET";
+            request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
+            HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
+            if (response.StatusCode == HttpStatusCode.OK) {
+                var reader = new StreamReader(response.GetResponseStream());
+                string s = reader.ReadToEnd();
+                reader.Close();
+                return s;
+            } else {
+                return string.Empty;
+            }
+        } catch (Exception) {
+            return string.Empty;
+        }
+    }
+    public static async Task<string> GetLocationCode (string ip) {
+        try {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://ip-api.com/xml/" + ip);
+            request.Method = "GET";
+            request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
+            HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
+            if (response.StatusCode == HttpStatusCode.OK) {
+                var reader = new StreamReader(response.GetResponseStream());
+                string s = reader.ReadToEnd();
+                reader.Close();
+                XmlDocument doc = new XmlDocument();
+                doc.XmlResolver = null;
+                doc.LoadXml(s);
+                string result = doc.GetElementsByTagName("query").Item(0).ChildNodes[2].InnerText.ToString();
+                return result;
+            } else {
+                return string.Empty;
+            }
+        } catch (Exception) {
+            return string.Empty;
+        }
+    }
+}
