@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class GetMoreGameInfo : MonoBehaviour
 {
@@ -10,6 +9,7 @@ public class GetMoreGameInfo : MonoBehaviour
     public static bool requestFinish = false;
     public static GetMoreGameInfo instance;
     public Coroutine getInfoCor;
+    public string serverAddress = "http://203.0.113.10/new_eescape_room/";
     private void Start()
     {
         ADManager adMg = ADManager.Instance;
@@ -21,7 +21,7 @@ public class GetMoreGameInfo : MonoBehaviour
     /// </summary>
     public IEnumerator GetInfo()
     {
-        WWW txt = new WWW("http://203.0.113.10/new_eescape_room/config.txt");
+        WWW txt = new WWW(serverAddress + "config.txt");
         yield return txt;
         if (txt.error != null)
         {
@@ -50,7 +50,7 @@ public class GetMoreGameInfo : MonoBehaviour
         {
             // The image name is the fifth character from the end of the line. Failed images are
             // skipped, so imas can hold fewer entries than urls and its indices may not match.
-            string ima = "http://203.0.113.10/new_eescape_room/" + urls[i].Substring(urls[i].Length - 5, 1) + ".JPG";
+            string ima = serverAddress + urls[i].Substring(urls[i].Length - 5, 1) + ".JPG";
             WWW www = new WWW(ima);
             yield return www;
             if (www.error != null)

@@ -1,4 +1,3 @@
-using SQUti;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;

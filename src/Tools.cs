@@ -56,7 +56,7 @@ public class Tools : MonoBehaviour
     /// New tools start in the unselected tint. Use count, combine name, type and read name go to
     /// its ClickOnTools.
     /// </summary>
-    public static void InitTool(string name, string spriteName, ToolType t, int times, string combineName, string readName)
+    public static void InitTool(string name, string spriteName, ToolType t, int times = 1, string combineName = "", string readName = "")
     {        
         var tool = Instantiate(Resources.Load("Tools/Tool") as GameObject, ToolRoot, false);
         tool.name = name;

@@ -1,0 +1,83 @@
+// Starts the game as the Unity player would: loads scene 0, runs the player loop in real time (about 60 frames
+// a second) and takes commands on standard input: click PATH, mousedown PATH, key NAME, wait SECONDS, tree, quit.
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+Scenes.Register();
+Host.PrefsFile = Path.GetFullPath("PlayerPrefs.json");
+Host.LoadScene(0);
+
+var commands = new BlockingCollection<string>();
+new Thread(() =>
+{
+    string line;
+    while ((line = Console.ReadLine()) != null) commands.Add(line);
+    commands.CompleteAdding();
+}) { IsBackground = true }.Start();
+
+var resume = DateTime.UtcNow;
+while (true)
+{
+    if (DateTime.UtcNow >= resume)
+    {
+        if (commands.TryTake(out var line))
+        {
+            if (!Run(line.Trim())) break;
+            continue;
+        }
+        if (commands.IsCompleted) break;
+    }
+    Try(() => { Host.Frame(); return true; }, null);
+    Thread.Sleep(16);
+}
+
+bool Run(string line)
+{
+    var parts = line.Split(' ', 2);
+    var arg = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+    switch (parts[0])
+    {
+        case "": break;
+        case "click": Try(() => Host.Click(arg), "click did not land: " + arg); break;
+        case "mousedown": Try(() => Host.MouseDown(arg), "mousedown did not land: " + arg); break;
+        case "key":
+            if (Enum.TryParse(arg, true, out KeyCode key)) Try(() => { Host.Press(key); return true; }, null);
+            else Console.WriteLine("unknown key: " + arg);
+            break;
+        case "wait":
+            if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out var seconds)) resume = DateTime.UtcNow.AddSeconds(seconds);
+            else Console.WriteLine("wait needs seconds: " + arg);
+            break;
+        case "tree": foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects()) Print(root.transform, 0); break;
+        case "quit": return false;
+        default: Console.WriteLine("unknown command: " + line); break;
+    }
+    return true;
+}
+
+// As in the Unity player, an exception in a script is logged and the game goes on.
+void Try(Func<bool> action, string missed)
+{
+    try
+    {
+        if (!action()) Console.WriteLine(missed);
+    }
+    catch (Exception e)
+    {
+        Console.Error.WriteLine(e);
+    }
+}
+
+void Print(Transform t, int depth)
+{
+    if (!t.gameObject.activeSelf) return;
+    var text = t.GetComponent<Text>();
+    Console.WriteLine(new string(' ', depth * 2) + t.name + (text != null ? " \"" + text.text + "\"" : string.Empty));
+    foreach (Transform child in t) Print(child, depth + 1);
+}

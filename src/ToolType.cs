@@ -1,0 +1,6 @@
+public enum ToolType
+{
+    Untagged,
+    CanOpen,
+    CanRead
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts each test from a clean state: the engine, the scripts' statics, and the example's scenes.</summary>
+static class Game
+{
+    public static void Reset()
+    {
+        Host.Reset();
+        var types = typeof(GameStart).Assembly.GetTypes().Concat(typeof(UnityEngine.Purchasing.UnityPurchasing).Assembly.GetTypes()
+            .Where(t => t.Namespace == "UnityEngine.Advertisements" || t.Namespace == "UnityEngine.Purchasing"));
+        foreach (var t in types.Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains('<')))
+        {
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            t.TypeInitializer?.Invoke(null, null);
+        }
+        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+        Scenes.Register();
+    }
+
+    public static void Menu()
+    {
+        Reset();
+        Host.LoadScene(0);
+        Host.Frame();
+    }
+
+    public static void Level(int level)
+    {
+        Reset();
+        GameStart.level = level;
+        Host.LoadScene(1);
+        Host.Frame();
+    }
+
+    public static Transform Find(string path) { return GameObject.Find("/Canvas/Panel").transform.Find(path); }
+
+    /// <summary>The game's server stand-in, stubs/server, served on 127.0.0.1:8765 by a stock static web server.</summary>
+    public static void Server()
+    {
+        if (Listening()) return;
+        var root = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(root, "EscapeRoom.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+        var p = Process.Start(new ProcessStartInfo("python3", "-m http.server 8765 --bind 127.0.0.1 --directory " + Path.Combine(root, "stubs", "server")) { RedirectStandardError = true, RedirectStandardOutput = true });
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => p.Kill();
+        for (int i = 0; i < 100 && !Listening(); i++) System.Threading.Thread.Sleep(50);
+    }
+
+    static bool Listening()
+    {
+        try { using (new TcpClient("127.0.0.1", 8765)) return true; }
+        catch (SocketException) { return false; }
+    }
+}
