@@ -208,7 +208,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public int buildIndex { get; internal set; } }
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+        public GameObject[] GetRootGameObjects() { return Engine.roots.ToArray(); }
+    }
 
     public static class SceneManager
     {

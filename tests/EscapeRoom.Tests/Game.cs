@@ -43,7 +43,20 @@ static class Game
         Host.Frame();
     }
 
+    /// <summary>A path under /Canvas/Panel, found even when inactive.</summary>
     public static Transform Find(string path) { return GameObject.Find("/Canvas/Panel").transform.Find(path); }
+
+    /// <summary>
+    /// A new object under parent, as a level prefab holds it. Under an inactive parent its components wait, so a
+    /// test builds a room inactive, sets the inspector fields, then activates it (Awake, OnEnable; Start next frame).
+    /// </summary>
+    public static GameObject Obj(Transform parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        foreach (var t in components) go.AddComponent(t);
+        return go;
+    }
 
     /// <summary>The game's server stand-in, stubs/server, served on 127.0.0.1:8765 by a stock static web server.</summary>
     public static void Server()
