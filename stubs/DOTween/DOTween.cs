@@ -48,10 +48,10 @@ namespace DG.Tweening
             if (complete)
             {
                 Apply(loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0 ? 0 : 1);
-                onComplete?.Invoke();
+                if (onComplete != null) Engine.Guard(() => onComplete());
             }
             killed = true;
-            onKill?.Invoke();
+            if (onKill != null) Engine.Guard(() => onKill());
         }
 
         internal static float Evaluate(Ease ease, float t)

@@ -42,7 +42,7 @@ namespace UnityEngine
                 for (int i = 0; i < n; i++)
                 {
                     (SendOrPostCallback d, object s) item; lock (queue) item = queue.Dequeue();
-                    item.d(item.s);
+                    Guard(() => item.d(item.s));
                 }
             }
         }
@@ -60,7 +60,18 @@ namespace UnityEngine
                 m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             return methods[(type, name)] = m;
         }
-        internal static void Call(MonoBehaviour b, string name) { Method(b.GetType(), name)?.Invoke(b, null); }
+        internal static void Call(MonoBehaviour b, string name)
+        {
+            var m = Method(b.GetType(), name);
+            if (m != null) Guard(() => m.Invoke(b, null));
+        }
+
+        // As in the Unity player, an exception in a script is logged and the frame goes on.
+        internal static void Guard(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Console.Error.WriteLine((e is TargetInvocationException && e.InnerException != null ? e.InnerException : e).ToString()); }
+        }
 
         // Runs Awake and OnEnable for behaviours that just became active in the hierarchy.
         internal static void Refresh(GameObject go)
@@ -105,12 +116,17 @@ namespace UnityEngine
             }
         }
 
+        // A coroutine that throws stops, with the exception logged.
         static void Step(Routine r)
         {
             while (r.stack.Count > 0)
             {
                 var top = r.stack.Peek();
-                if (!top.MoveNext()) { r.stack.Pop(); continue; }
+                bool next = false, failed = true;
+                Guard(() => { next = top.MoveNext(); failed = false; });
+                if (failed) r.stack.Clear();
+                else if (!next) r.stack.Pop();
+                if (!next) continue;
                 var y = top.Current;
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { r.stack.Push(nested); continue; }
                 r.wait = y;
@@ -149,7 +165,7 @@ namespace UnityEngine
                 foreach (var i in invokes.Where(i => i.due <= Time.timeAsDouble).OrderBy(i => i.due).ToList())
                 {
                     invokes.Remove(i);
-                    if (i.owner != null) Method(i.owner.GetType(), i.method).Invoke(i.owner, null);
+                    if (i.owner != null) Call(i.owner, i.method);
                 }
                 DG.Tweening.DOTween.Tick(Time.deltaTime);
                 RunCoroutines(true);
@@ -224,11 +240,11 @@ namespace UnityEngine
     {
         public static void Reset()
         {
+            Engine.context = new Engine.LoopContext();
             Engine.Enter();
             foreach (var go in Engine.roots.Concat(Engine.assets).ToList()) Engine.DestroyTree(go);
             Engine.roots.Clear(); Engine.assets.Clear(); Engine.behaviours.Clear(); Engine.destroyQueue.Clear();
             Engine.invokes.Clear(); Engine.coroutines.Clear(); Engine.scenes.Clear(); Engine.resources.Clear();
-            Engine.context = new Engine.LoopContext();
             Engine.sceneIndex = Engine.pendingScene = -1;
             Time.timeAsDouble = 0; Time.frameCount = 0;
             Input.Clear();
@@ -279,7 +295,7 @@ namespace UnityEngine
                     var handlers = t.gameObject.GetComponents<IPointerClickHandler>();
                     if (handlers.Length == 0) continue;
                     var data = new PointerEventData(EventSystem.current);
-                    foreach (var h in handlers) h.OnPointerClick(data);
+                    foreach (var h in handlers) Engine.Guard(() => h.OnPointerClick(data));
                     break;
                 }
             } : (Action)null);

@@ -196,7 +196,7 @@ namespace UnityEngine
             foreach (var k in kids)
             {
                 var kc = k.gameObject.CloneTree(map);
-                kc.transform.parent = copy.transform;
+                kc.transform.parent_ = copy.transform;
                 copy.transform.children.Add(kc.transform);
             }
             return copy;

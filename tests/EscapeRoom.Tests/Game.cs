@@ -58,6 +58,14 @@ static class Game
         return go;
     }
 
+    /// <summary>What the game prints from here on (Debug.Log, OpenURL).</summary>
+    public static StringWriter Log()
+    {
+        var log = new StringWriter();
+        Console.SetOut(log);
+        return log;
+    }
+
     /// <summary>The game's server stand-in, stubs/server, served on 127.0.0.1:8765 by a stock static web server.</summary>
     public static void Server()
     {
