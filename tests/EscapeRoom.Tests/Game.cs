@@ -1,10 +1,12 @@
 using System;
+using System.Collections;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -13,17 +15,17 @@ using Xunit;
 /// <summary>Starts each test from a clean state: the engine, the scripts' statics, and the example's scenes.</summary>
 static class Game
 {
+    static readonly (FieldInfo, object)[] statics = typeof(GameStart).Assembly.GetTypes()
+        .Concat(typeof(UnityEngine.Purchasing.UnityPurchasing).Assembly.GetTypes().Where(t => t.Namespace == "UnityEngine.Advertisements" || t.Namespace == "UnityEngine.Purchasing"))
+        .Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains('<'))
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+        .Select(f => (f, f.GetValue(null))).ToArray();
+
     public static void Reset()
     {
         Host.Reset();
-        var types = typeof(GameStart).Assembly.GetTypes().Concat(typeof(UnityEngine.Purchasing.UnityPurchasing).Assembly.GetTypes()
-            .Where(t => t.Namespace == "UnityEngine.Advertisements" || t.Namespace == "UnityEngine.Purchasing"));
-        foreach (var t in types.Where(t => !t.IsGenericTypeDefinition && !t.Name.Contains('<')))
-        {
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            t.TypeInitializer?.Invoke(null, null);
-        }
+        // The scripts' statics go back to their first values; their lists (all empty at first) are made anew.
+        foreach (var (f, v) in statics) f.SetValue(null, v is IList ? Activator.CreateInstance(v.GetType()) : v);
         CultureInfo.CurrentUICulture = new CultureInfo("en-US");
         Scenes.Register();
     }
@@ -67,12 +69,10 @@ static class Game
     }
 
     /// <summary>The game's server stand-in, stubs/server, served on 127.0.0.1:8765 by a stock static web server.</summary>
-    public static void Server()
+    public static void Server([CallerFilePath] string here = "")
     {
         if (Listening()) return;
-        var root = AppContext.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "EscapeRoom.slnx"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
-        var p = Process.Start(new ProcessStartInfo("python3", "-m http.server 8765 --bind 127.0.0.1 --directory " + Path.Combine(root, "stubs", "server")) { RedirectStandardError = true, RedirectStandardOutput = true });
+        var p = Process.Start(new ProcessStartInfo("python3", "-m http.server 8765 --bind 127.0.0.1 --directory " + Path.Combine(Path.GetDirectoryName(here), "../../stubs/server")) { RedirectStandardError = true, RedirectStandardOutput = true });
         AppDomain.CurrentDomain.ProcessExit += (s, e) => p.Kill();
         for (int i = 0; i < 100 && !Listening(); i++) System.Threading.Thread.Sleep(50);
     }
