@@ -33,7 +33,7 @@ while (true)
         }
         if (commands.IsCompleted) break;
     }
-    Try(() => { Host.Frame(); return true; }, null);
+    Host.Frame();
     Thread.Sleep(16);
 }
 
@@ -44,10 +44,10 @@ bool Run(string line)
     switch (parts[0])
     {
         case "": break;
-        case "click": Try(() => Host.Click(arg), "click did not land: " + arg); break;
-        case "mousedown": Try(() => Host.MouseDown(arg), "mousedown did not land: " + arg); break;
+        case "click": if (!Host.Click(arg)) Console.WriteLine("click did not land: " + arg); break;
+        case "mousedown": if (!Host.MouseDown(arg)) Console.WriteLine("mousedown did not land: " + arg); break;
         case "key":
-            if (Enum.TryParse(arg, true, out KeyCode key)) Try(() => { Host.Press(key); return true; }, null);
+            if (Enum.TryParse(arg, true, out KeyCode key)) Host.Press(key);
             else Console.WriteLine("unknown key: " + arg);
             break;
         case "wait":
@@ -59,19 +59,6 @@ bool Run(string line)
         default: Console.WriteLine("unknown command: " + line); break;
     }
     return true;
-}
-
-// As in the Unity player, an exception in a script is logged and the game goes on.
-void Try(Func<bool> action, string missed)
-{
-    try
-    {
-        if (!action()) Console.WriteLine(missed);
-    }
-    catch (Exception e)
-    {
-        Console.Error.WriteLine(e);
-    }
 }
 
 void Print(Transform t, int depth)
