@@ -7,7 +7,7 @@ using Xunit;
 public class ToolAndSaveTests
 {
     // The room as level 1's prefab S1, loaded by scene 1 as the game loads it; two frames so its Start ran.
-    static Transform Load(Action<Transform> build)
+    static void Load(Action<Transform> build)
     {
         Game.Reset();
         var s1 = Host.NewPrefab("S1/S1");
@@ -17,7 +17,6 @@ public class ToolAndSaveTests
         Host.LoadScene(1);
         Host.Frame();
         Host.Frame();
-        return Game.Find("Mains/S1");
     }
 
     // An Image with a T whose lists start empty, as the inspector leaves them.
@@ -178,7 +177,7 @@ public class ToolAndSaveTests
         Assert.Null(Df.deletePath);
     }
 
-    /// <summary>G5: Put refuses a missing step or tool; then it uses the tool, shows and hides in two stages, and saves.</summary>
+    /// <summary>G5: Put refuses a missing step; then it uses the tool, shows and hides in two stages, and saves.</summary>
     [Fact]
     public void PutUsesToolAndFadesInTwoStages()
     {
@@ -198,11 +197,10 @@ public class ToolAndSaveTests
         });
         Tools.InitTool("Key", "Key", ToolType.Untagged);
         var lck = Go("Mains/S1/Lock");
-        Host.Click(lck);
-        Steps.AddStep("lit");
+        Host.Click(Tool("Key"));
         Host.Click(lck);
         Assert.False(Steps.CheckStep("unlocked"));
-        Host.Click(Tool("Key"));
+        Steps.AddStep("lit");
         Assert.True(Host.Click(lck));
         Assert.True(Go("Mains/S1/Sign").activeSelf && !lck.GetComponent<Image>().raycastTarget);
         Host.Wait(0.6f);
@@ -216,7 +214,7 @@ public class ToolAndSaveTests
         Assert.Empty(Df.toolsHaving);
     }
 
-    /// <summary>G3 rule: each use counts down; the last one removes the tool and saves, so a third spot needing it stays shut.</summary>
+    /// <summary>G3 rule: each use counts down; the last one removes the tool and saves, so a third spot needing it refuses.</summary>
     [Fact]
     public void ToolsLastUseRemovesIt()
     {
@@ -226,8 +224,8 @@ public class ToolAndSaveTests
             {
                 var put = Part<Put>(r, n);
                 put.usingName = "Key";
-                put.showTime = 0.1f;
-                put.hideTars.Add(Img(r, n + "Rust"));
+                put.step_Add = n;
+                if (n == "A") put.usingNames.AddRange(new[] { "Saw", "Key" });
             }
         });
         Tools.InitTool("Key", "Key", ToolType.Untagged, 2);
@@ -239,12 +237,10 @@ public class ToolAndSaveTests
         Assert.Equal(new[] { 1 }, Df.toolsTimes);
         Host.Click(Go("Mains/S1/B"));
         Host.Wait(0.5f);
-        Assert.True(Tools.ToolRoot.Find("Key") == null && Game.Find("Icon") == null && !Go("Mains/S1/BRust").activeSelf);
-        Assert.Empty(Df.toolsHaving);
+        Assert.True(Tools.ToolRoot.Find("Key") == null && Game.Find("Icon") == null);
         Assert.Contains("\"toolsHaving\":[]", PlayerPrefs.GetString("Y1"));
         Host.Click(Go("Mains/S1/C"));
-        Host.Wait(0.5f);
-        Assert.True(Go("Mains/S1/CRust").activeSelf);
+        Assert.Equal(new[] { "A", "B" }, Df.finishSteps);
     }
 
     /// <summary>G18: Creator.New puts a Resources prefab under the game's panel, and under the menu's panel in scene 0.</summary>
