@@ -30,7 +30,7 @@ public class UsingToolCombine : MonoBehaviour, IPointerClickHandler
     /// </summary>
     void Start ()
     {
-        remainTimes = usingToolNames.Count - 1;
+        remainTimes = usingToolNames.Count;
     }
     
 

@@ -153,7 +153,6 @@ namespace UnityEngine
             inFrame = true;
             try
             {
-                Time.frameCount++;
                 Time.timeAsDouble += Time.deltaTime;
                 foreach (var b in behaviours.ToList())
                     if (b.enabledState && !b.started && !b.destroyed && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start"); }
@@ -246,7 +245,7 @@ namespace UnityEngine
             Engine.roots.Clear(); Engine.assets.Clear(); Engine.behaviours.Clear(); Engine.destroyQueue.Clear();
             Engine.invokes.Clear(); Engine.coroutines.Clear(); Engine.scenes.Clear(); Engine.resources.Clear();
             Engine.sceneIndex = Engine.pendingScene = -1;
-            Time.timeAsDouble = 0; Time.frameCount = 0;
+            Time.timeAsDouble = 0;
             Input.Clear();
             PlayerPrefs.Reset();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

@@ -32,7 +32,6 @@ namespace UnityEngine
             if (obj is GameObject go) Engine.destroyQueue.Add(go);
             else if (obj is Component c) Engine.destroyQueue.Add(c);
         }
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -234,9 +233,7 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.timeAsDouble + time });
         }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == (object)this); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == (object)this); }
     }
 
     public class Transform : Component, IEnumerable
@@ -253,8 +250,6 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return parent_ == null ? 0 : parent_.children.IndexOf(this); }
-        public void SetSiblingIndex(int index) { if (parent_ == null) return; parent_.children.Remove(this); parent_.children.Insert(Math.Min(index, parent_.children.Count), this); }
 
         public Transform Find(string path)
         {
@@ -302,9 +297,7 @@ namespace UnityEngine
             get { var w = parent_ == null ? localEuler : localEuler + new Vector3(0, 0, parent_.worldZ); return Quaternion.Euler(w); }
             set { var e = value.eulerAngles3; localEuler = parent_ == null ? e : new Vector3(e.x, e.y, e.z - parent_.worldZ); }
         }
-        public Quaternion localRotation { get { return Quaternion.Euler(localEuler); } set { localEuler = value.eulerAngles3; } }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localEuler = value; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -18,7 +18,6 @@ namespace UnityEngine
         internal static double timeAsDouble;
         public static float time { get { return (float)timeAsDouble; } }
         public static float deltaTime { get { return 1f / 60f; } }
-        public static int frameCount { get; internal set; }
     }
 
     public enum KeyCode { None, Space, Return, Escape, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
@@ -36,7 +35,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.WriteLine(message); }
     }
 
     public class SerializeField : Attribute { }

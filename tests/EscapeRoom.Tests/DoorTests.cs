@@ -189,6 +189,7 @@ public class DoorTests
         n = Num(L(), false);
         C(n[0]); Shut(); Assert.Equal("1", Text(n[0]));
         C(n[1]); Opened();
+        Img("Shut"); C(Enumerable.Repeat(n[0], 10).ToArray()); Assert.Equal("1", Text(n[0])); Assert.NotNull(R.Find("Shut"));
     }
 
     [Fact]
@@ -197,6 +198,7 @@ public class DoorTests
         var c = Colour();
         C(c[0], c[1]); Shut(); Assert.Equal(Color.red, c[1].GetComponent<Image>().color);
         C(c[1]); Opened(); Assert.Equal(Color.blue, c[1].GetComponent<Image>().color);
+        Img("Shut"); C(c[1], c[1], c[1]); Assert.NotNull(R.Find("Shut"));
     }
 
     [Fact]
@@ -207,6 +209,7 @@ public class DoorTests
         M(k[0]); Assert.Equal("1", d.showText.text);
         M(k[2]); Shut(); Assert.Equal("", d.showText.text);
         M(k[1], k[0]); Opened(); Assert.Equal("21", d.showText.text);
+        M(k[1]); Assert.Equal("21", d.showText.text);
     }
 
     [Fact]
