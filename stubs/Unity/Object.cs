@@ -244,7 +244,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
         Vector3 localEuler;
 
-        internal override void ResetForClone(GameObject go) { base.ResetForClone(go); }
         public Transform parent { get { return parent_; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.parent_ != null) t = t.parent_; return t; } }
         public int childCount { get { return children.Count; } }
