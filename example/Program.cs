@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -47,7 +48,8 @@ bool Run(string line)
         case "click": if (!Host.Click(arg)) Console.WriteLine("click did not land: " + arg); break;
         case "mousedown": if (!Host.MouseDown(arg)) Console.WriteLine("mousedown did not land: " + arg); break;
         case "key":
-            if (Enum.TryParse(arg, true, out KeyCode key)) Host.Press(key);
+            var name = Enum.GetNames<KeyCode>().FirstOrDefault(n => n.Equals(arg, StringComparison.OrdinalIgnoreCase));
+            if (name != null) Host.Press(Enum.Parse<KeyCode>(name));
             else Console.WriteLine("unknown key: " + arg);
             break;
         case "wait":

@@ -32,16 +32,23 @@ public static class Scenes
         dialogue.speakers = new List<Text> { Child(dialogue.transform, "Speaker0", typeof(Text)).GetComponent<Text>(), Child(dialogue.transform, "Speaker1", typeof(Text)).GetComponent<Text>() };
         Prefab("NetWorkRequest", typeof(Image));
         Prefab("BackToMain", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(PanelManager.UnLoadScenes);
+        Prefab("Em");
         Host.RegisterResource("AaWanWan", new Font { name = "AaWanWan" });
     }
 
     static void MenuScene()
     {
-        var panel = Child(Root("Canvas").transform, "Panel", typeof(Menu)).transform;
+        NetworkManager.timeAddress = Server;
+        NetworkManager.ipAddress = Server + "ip";
+        NetworkManager.locationAddress = Server + "xml/";
+        var canvas = Root("Canvas").transform;
+        var panel = Child(canvas, "Panel", typeof(Menu)).transform;
         var menu = panel.GetComponent<Menu>();
         menu.SM = Child(panel, "SM").transform;
         Btn(menu.SM, "Play");
-        Btn(menu.SM, "ADS");
+        var rotate = Child(canvas, "Rotate", typeof(Image), typeof(DoRotate));
+        rotate.SetActive(false);
+        Btn(menu.SM, "ADS", () => rotate.SetActive(true));
         menu.blackBG = Child(panel, "blackBG", typeof(Image));
         menu.LC = Child(panel, "LC").transform;
         var levels = Enumerable.Range(1, 4).Select(i => Btn(menu.LC, "L" + i).transform).ToArray();

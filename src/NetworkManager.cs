@@ -9,9 +9,12 @@ using UnityEngine.UI;
 using System.Xml;
 
 public class NetworkManager {
+    public static string timeAddress = "http://www.microsoft.com";
+    public static string ipAddress = "http://icanhazip.com/";
+    public static string locationAddress = "http://ip-api.com/xml/";
     public static async Task<System.DateTime> GetTimeAsync() {
         try {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://www.microsoft.com");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(timeAddress);
             request.Method = "GET";
             request.Accept = "text/html, application/xhtml+xml, */*";
             request.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
@@ -37,7 +40,7 @@ public class NetworkManager {
     }
     public static async Task<string> GetIP() {
         try {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://icanhazip.com/");
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ipAddress);
             request.Method = "GET";
             request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
             HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
@@ -55,7 +58,7 @@ public class NetworkManager {
     }
     public static async Task<string> GetLocationCode (string ip) {
         try {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create("http://ip-api.com/xml/" + ip);
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(locationAddress + ip);
             request.Method = "GET";
             request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
             HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);

@@ -14,6 +14,11 @@ public class UIDO : MonoBehaviour
         instance = this;
     }
 
+    void Start()
+    {
+        UpdateGoldText();
+    }
+
     /// <summary>
     /// Does nothing while no gold counter exists, as in the menu scene.
     /// </summary>

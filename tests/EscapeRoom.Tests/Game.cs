@@ -68,11 +68,11 @@ static class Game
         return log;
     }
 
-    /// <summary>The game's server stand-in, stubs/server, served on 127.0.0.1:8765 by a stock static web server.</summary>
+    /// <summary>The stand-in of the game's servers and NetworkManager's services, stubs/server/server.py on 127.0.0.1:8765.</summary>
     public static void Server([CallerFilePath] string here = "")
     {
         if (Listening()) return;
-        var p = Process.Start(new ProcessStartInfo("python3", "-m http.server 8765 --bind 127.0.0.1 --directory " + Path.Combine(Path.GetDirectoryName(here), "../../stubs/server")) { RedirectStandardError = true, RedirectStandardOutput = true });
+        var p = Process.Start(new ProcessStartInfo("python3", Path.Combine(Path.GetDirectoryName(here), "../../stubs/server/server.py")) { RedirectStandardError = true, RedirectStandardOutput = true });
         AppDomain.CurrentDomain.ProcessExit += (s, e) => p.Kill();
         for (int i = 0; i < 100 && !Listening(); i++) System.Threading.Thread.Sleep(50);
     }

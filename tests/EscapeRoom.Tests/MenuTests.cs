@@ -137,6 +137,7 @@ public class MenuTests
     public void TheShopGrantsCoinsForAVideoAndOpensTheReviewPage()
     {
         Game.Level(1);
+        Assert.Equal(PlayerPrefs.GetInt("Counts").ToString(), Game.Find("Gold").GetComponent<Text>().text);
         var log = Game.Log();
         PlayerPrefs.SetInt("Counts", 5);
         Host.Click("/Canvas/Panel/Shop");

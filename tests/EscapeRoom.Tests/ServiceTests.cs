@@ -14,8 +14,9 @@ public class ServiceTests
     public void RemoveAdsIsRefusedByTheStoreAndHidesTheSpinner()
     {
         Game.Menu();
-        var spinner = Spinner();
+        var spinner = GameObject.Find("/Canvas").transform.Find("Rotate").gameObject;
         Assert.True(Host.Click("/Canvas/Panel/SM/ADS"));
+        Assert.Same(spinner, DoRotate.instance.gameObject);
         Assert.False(spinner.activeSelf);
         Assert.NotEqual(6, PlayerPrefs.GetInt("ADS"));
         Assert.Empty(SaveBuy.instance.GetBuys());
@@ -88,18 +89,28 @@ public class ServiceTests
     }
 
     [Fact]
-    public void PangleServesTheAdsWhereTheSetupNamesIt()
+    public void ThroughTheMenuTheServicesStandInGivesTheCnSetupServedByPangleAndTheTime()
     {
-        Game.Reset();
+        Game.Server();
         var log = Game.Log();
-        var logic = ADLogicInfo.Instance.DefaultLogic;
-        logic.InterstitialLogic[0] = logic.RewardVideoLogic[0] = ADLogicInfo.ADType.穿山甲;
+        Game.Menu();
+        var ip = NetworkManager.GetIP();
+        var time = NetworkManager.GetTimeAsync();
+        Assert.True(Host.WaitReal(() => ip.IsCompleted && time.IsCompleted, 10));
+        Assert.Equal("127.0.0.1", ip.Result);
+        Assert.InRange((time.Result.ToUniversalTime() - DateTime.UtcNow).TotalSeconds, -60, 60);
+        var code = NetworkManager.GetLocationCode(ip.Result);
+        Assert.True(Host.WaitReal(() => code.IsCompleted, 10));
+        Assert.Equal("CN", code.Result);
+
         int rewards = 0;
         ADManager.Instance.ShowRewardVideo(() => rewards++);
         Assert.True(Host.WaitReal(() => rewards == 1, 10));
         ADManager.Instance.ShowIntersect();
-        Assert.True(Host.WaitReal(() => log.ToString().Contains("插页关闭"), 5));
-        Assert.DoesNotContain("Unity插页", log.ToString());
+        Assert.True(Host.WaitReal(() => log.ToString().Contains("显示穿山甲插页"), 5));
+        Assert.Contains("判断地区：CN", log.ToString());
+        Assert.Contains("显示穿山甲激励视频", log.ToString());
+        Assert.DoesNotContain("Unity", log.ToString());
     }
 
     [Fact]

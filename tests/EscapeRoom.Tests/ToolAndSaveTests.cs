@@ -243,13 +243,12 @@ public class ToolAndSaveTests
         Assert.Equal(new[] { "A", "B" }, Df.finishSteps);
     }
 
-    /// <summary>G18: Creator.New puts a Resources prefab under the game's panel, and under the menu's panel in scene 0.</summary>
+    /// <summary>G18: Creator.New puts a Resources prefab ("Em" with no path) under the game's panel, and under the menu's panel in scene 0.</summary>
     [Fact]
     public void CreatorNewInstantiatesUnderPanel()
     {
         Game.Level(1);
-        Host.NewPrefab("Fx");
-        Assert.Same(PanelManager.panel, Creator.New("Fx").transform.parent);
+        Assert.Same(PanelManager.panel, Creator.New().transform.parent);
         Game.Menu();
         Host.NewPrefab("Fx");
         var go = Creator.New("Fx");
