@@ -35,7 +35,7 @@ public class MoveToOpen : MonoBehaviour
         for (int i = 0; i < pieces.Count; i++)
         {
             ClickToMove.AddClickToMove(pieces[i], this, orders[i]);
-            _startPositions.Add(pieces[i].transform.position);
+            _startPositions.Add(pieces[i].transform.localPosition);
         }
     }
 
@@ -63,7 +63,7 @@ public class MoveToOpen : MonoBehaviour
         {
             foreach (var item in _moved)
             {
-                item.DOMove(_startPositions[pieces.IndexOf(item.gameObject)], 0.2f);
+                item.DOMove(item.parent.TransformPoint(_startPositions[pieces.IndexOf(item.gameObject)]), 0.2f);
             }
             _moved.Clear();
             _nowOrder = string.Empty;

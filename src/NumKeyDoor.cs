@@ -51,6 +51,7 @@ public class NumKeyDoor : MonoBehaviour
     public void RotatePanel(GameObject num)
     {
         Transform panel = keysPanels[nums.IndexOf(num)];
+        panel.DOKill(true);
         panel.DORotate(new Vector3(0, 0, panel.eulerAngles.z + rotateAngle), 0.1f).OnComplete(() =>
         {
             ClickToChangeNum.ChangText(num.transform);

@@ -153,6 +153,7 @@ public class S59Grids : MonoBehaviour, IPointerClickHandler
 
             // DESTROY TOOLS S5ReadingGlass
             Destroy(Tools.ToolRoot.Find("S5ReadingGlass").gameObject);
+            GameSave.instance.SaveTools();
         }
     }
 }

@@ -138,6 +138,7 @@ public class Tools : MonoBehaviour
                 {
                     tr.SetParent(toolUse);
                     tr.localPosition = Vector3.zero;
+                    tr.localScale = Vector3.one;
                 }
                 if (ac != null) ac();
                 // The action runs before the use count goes down.

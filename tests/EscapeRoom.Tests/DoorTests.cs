@@ -122,7 +122,10 @@ public class DoorTests
         var d = Room<MoveToOpen>();
         d.pieces = G(Img("A", 0, 50), Img("B", 10, 50)); d.orders = L("a", "b"); d.places = new List<Transform> { Pt("P0", 100), Pt("P1", 200) };
         d.correctOrder = "ba"; d.step_Need = L(need); d.step_Add = "ok"; d.sceneName = "S1"; d.openPaths = Op; d.closePaths = Cl;
+        // As a page zoomed in from a click: still small at the click point when Start runs.
+        R.localPosition = new Vector3(400, 300); R.localScale = Vector3.one * 0.1f;
         Go();
+        R.localPosition = Vector3.zero; R.localScale = Vector3.one;
         return d.pieces.ToArray();
     }
 
@@ -186,6 +189,7 @@ public class DoorTests
         Assert.True(Host.Click(n[0])); Assert.Equal("0", Text(n[0]));
         Host.Wait(0.5f); Shut(); Assert.Equal("1", Text(n[0])); Assert.Equal(36, R.Find("K0").eulerAngles.z, 1);
         C(n[1]); Opened();
+        Host.Click(n[1]); Host.Wait(0.05f); Host.Click(n[1]); Host.Wait(0.5f); Assert.Equal("3", Text(n[1])); Assert.Equal(108, R.Find("K1").eulerAngles.z, 1);
         n = Num(L(), false);
         C(n[0]); Shut(); Assert.Equal("1", Text(n[0]));
         C(n[1]); Opened();

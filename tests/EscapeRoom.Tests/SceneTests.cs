@@ -174,6 +174,7 @@ public class SceneTests
         var pinTu = Img(Game.Find("Mains/S5"), "S5LeftPinTuOpen", false);
         var tiles = new[] { 5, 7, 8, 1 }.Select(i => { var t = Add<S59Grids>(grid, "T" + i); t.index = i; t.sp = new Sprite(); return t; }).ToArray();
         Tools.InitTool("S5ReadingGlass", "S5ReadingGlass", ToolType.CanRead);
+        GameSave.instance.SaveTools();
         grid.gameObject.SetActive(true);
         Show(r);
         Action<int> pick = i => { Host.Click(tiles.First(t => t.index == i).gameObject); Host.Wait(0.5f); };
@@ -192,6 +193,11 @@ public class SceneTests
         Assert.Null(Tools.ToolRoot.Find("S5ReadingGlass"));
         Assert.Equal(3, GameSave.instance.df.deletePath.Length);
         Assert.Equal(new[] { "Secondary/S59GridsBG/S59GridOpen", "Mains/S5/S5LeftPinTuOpen" }, GameSave.instance.df.openPath);
+        // A restart: a new run on the same save.
+        Host.Wait(0.2f);
+        var y5 = PlayerPrefs.GetString("Y5");
+        Game.Reset(); PlayerPrefs.SetString("Y5", y5); GameStart.level = 5; Host.LoadScene(1); Host.Frame();
+        Assert.Null(Tools.ToolRoot.Find("S5ReadingGlass"));
     }
 
     /// <summary>G10: S3MedicineUse with its tool, RollBack, C5ShowBubble, S4JMQRotate and ButtonRotaeManage on clicks.</summary>

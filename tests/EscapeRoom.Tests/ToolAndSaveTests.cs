@@ -234,6 +234,7 @@ public class ToolAndSaveTests
         Host.Wait(0.5f);
         Assert.Equal(1, Tool("Key").GetComponent<ClickOnTools>().useTimes);
         Assert.Equal("Icon", Tool("Key").transform.GetChild(0).name);
+        Assert.Equal(Vector3.one, Tool("Key").transform.GetChild(0).localScale);
         Assert.Equal(new[] { 1 }, Df.toolsTimes);
         Host.Click(Go("Mains/S1/B"));
         Host.Wait(0.5f);
