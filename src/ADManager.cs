@@ -216,12 +216,17 @@ public class ADManager
         }
 
         // Set before the wait so a second call during the wait returns early. The wait has no
-        // timeout, so later calls are dropped until an ad becomes ready.
+        // timeout, so later calls are dropped until an ad becomes ready or HideBanner runs.
         BannerLoading = true;
         while (!IsBannerReady)
         {
             await Task.Delay(500);
             print("等待banner准备好");
+        }
+        // HideBanner during the wait cancels the show.
+        if (!BannerLoading)
+        {
+            return;
         }
 
         var firstBanner = bannerReadyDic.First(n => n.Value.Invoke());
@@ -247,6 +252,7 @@ public class ADManager
 
     public void HideBanner()
     {
+        BannerLoading = false;
         if (BannerShowing)
         {
             switch (showingBannerAdType)
@@ -399,7 +405,7 @@ public class ADManager
             }
         }
 
-        if (i >= 10)
+        if (ip == string.Empty)
         {
             return string.Empty;
         }
@@ -419,7 +425,7 @@ public class ADManager
             }
         }
 
-        if (i >= 10)
+        if (locationCode == string.Empty)
         {
             return string.Empty;
         }

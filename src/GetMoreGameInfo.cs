@@ -35,8 +35,14 @@ public class GetMoreGameInfo : MonoBehaviour
             for (int i = 0; i < str.Length; i++)
             {
                 string s = str[i].Trim();
+                // A line too short for its "#image#id" ending, such as the empty one after a last
+                // newline, is skipped.
+                if (s.Length < 6)
+                {
+                    continue;
+                }
                 // Each line's last three characters are compared with PJSwitch.ID, and a matching
-                // line is left out. A line shorter than three characters throws here.
+                // line is left out.
                 string e = s.Substring(s.Length - 3, 3);
                 if (e!=PJSwitch.ID)
                 {

@@ -20,15 +20,16 @@ public class NetworkManager {
             request.UserAgent = "Mozilla/5.0 (compatible; MSIE 10.0; Windows NT 6.1; Trident/6.0)";
             request.ContentType = "application/x-www-form-urlencoded";
             request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
-            HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
+            using HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
             if (response.StatusCode == HttpStatusCode.OK) {
                 string t = response.Headers["date"];
                 var newT = DateTime.ParseExact(t, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
                 return newT; 
             } else {
-                WWW w = await Task.Factory.StartNew(() => {
-                    return new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
-                });
+                WWW w = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
+                while (!w.isDone) {
+                    await Task.Delay(100);
+                }
                 string s = w.text.Substring(2);
                 w.Dispose();
                 DateTime start = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));

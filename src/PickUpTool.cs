@@ -40,6 +40,9 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
     Transform moveTr;
     Transform rawParent;
     Vector3 rawPos;
+    Color rawColor;
+    Vector3 moveLocalPos;
+    Color moveColor;
     #region 点击拾取事件
     void Start()//有自动拾取
     {
@@ -118,6 +121,7 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
 
         DestoryTool();
         moveTr = transform;
+        rawColor = GetComponent<Image>().color;
         // When there is a child image, the child flies and the parent is made transparent.
         if (transform.childCount > 0)
         {
@@ -125,6 +129,8 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
             moveTr = transform.GetChild(0);
             moveTr.GetComponent<Image>().raycastTarget = false;
         }
+        moveLocalPos = moveTr.localPosition;
+        moveColor = moveTr.GetComponent<Image>().color;
         // Reparenting to the panel keeps the flight from being moved or clipped by the scene.
         moveTr.SetParent(PanelManager.panel);
         moveTr.rotation = Quaternion.Euler(Vector3.zero);
@@ -226,10 +232,21 @@ public class PickUpTool : MonoBehaviour, IPointerClickHandler
         }
         else
         {
-            // An unsaved item returns to its original place hidden and clickable again.
+            // An unsaved item returns to its original place hidden and clickable again, with its own
+            // colour, and a child that flew goes back under it.
             transform.SetParent(rawParent);
             transform.position = rawPos;
             transform.localScale = Vector3.one;
+            GetComponent<Image>().color = rawColor;
+            if (moveTr != transform)
+            {
+                moveTr.SetParent(transform);
+                moveTr.SetAsFirstSibling();
+                moveTr.localPosition = moveLocalPos;
+                moveTr.localScale = Vector3.one;
+                moveTr.GetComponent<Image>().raycastTarget = true;
+            }
+            moveTr.GetComponent<Image>().color = moveColor;
             gameObject.SetActive(false);
             GetComponent<Image>().raycastTarget = true;
         }

@@ -314,9 +314,14 @@ public class Put : MonoBehaviour, IPointerClickHandler
                                       {
                                           foreach (var hideTar in hideTars)
                                           {
-                                              // hideTars are destroyed here whatever destory is
-                                              // set to.
-                                              Destroy(hideTar);
+                                              if (destory)
+                                              {
+                                                  Destroy(hideTar);
+                                              }
+                                              else
+                                              {
+                                                  hideTar.SetActive(false);
+                                              }
                                           }
                                       }
                                   });

@@ -21,11 +21,10 @@ public class RollBack : MonoBehaviour, IPointerClickHandler
         {
             return;
         }
+        // Set as the flip starts, so clicks during it start no other.
+        finish = true;
         transform.DOScaleX(0, 0.4f).OnComplete(() =>
         {
-            // Set only after the first half of the flip, so clicks during that half start another
-            // scale tween.
-            finish = true;
             open.SetActive(true);
             Destroy(close);
             changeObj.SetActive(true);

@@ -37,10 +37,13 @@ public class S59Grids : MonoBehaviour, IPointerClickHandler
         // Initial Image Store
         sp0 = ima.sprite;
 
-        // Static list is never cleared, so tiles from an earlier load stay in it alongside the new
-        // ones.
+        // Tiles of an earlier load are destroyed by now; they leave the static list, and its round
+        // starts over.
+        grids.RemoveAll(g => g == null);
         grids.Add(this);
         moving = false;
+        counts = 0;
+        all = new List<int>();
     }
 
     public void OnPointerClick(PointerEventData eventData)

@@ -21,9 +21,8 @@ public class Shake : MonoBehaviour
 
     private void OnEnable()
     {
-        // In the random-duration branch every axis scales uniformly; only the fixed-duration
-        // branch scales a single axis. The durations vary by ±20% so that objects drift out of
-        // step.
+        // In the random-duration branch every axis scales uniformly; the fixed-duration branch
+        // scales the axes asked for. The durations vary by ±20% so that objects drift out of step.
         if (shakeX && shakeY)
         {
             if (randomDuration)
@@ -34,8 +33,7 @@ public class Shake : MonoBehaviour
 
             else
             {
-                // Here both flags are set, yet only X is scaled.
-                transform.DOScaleX(total, duration).SetLoops(times);
+                transform.DOScale(total, duration).SetLoops(times);
             }
         }
         else if (shakeX && !shakeY)

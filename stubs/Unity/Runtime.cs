@@ -37,6 +37,8 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
+    public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
+
     public class SerializeField : Attribute { }
     public class HideInInspector : Attribute { }
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }

@@ -54,7 +54,13 @@ namespace UnityEngine.UI
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
+        bool raycast = true;
+        // The engine registers a graphic with its canvas when this changes, which a destroyed one no longer has.
+        public bool raycastTarget
+        {
+            get { return raycast; }
+            set { if (destroyed && value != raycast) throw new MissingReferenceException("The object of type 'Image' has been destroyed but you are still trying to access it."); raycast = value; }
+        }
     }
     public class MaskableGraphic : Graphic { }
     public class Image : MaskableGraphic { public Sprite sprite; }

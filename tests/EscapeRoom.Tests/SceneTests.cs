@@ -163,25 +163,40 @@ public class SceneTests
         Assert.Equal(new[] { "Secondary/S6RabbitBG/S6HatShowing", "Secondary/S6RabbitBG/S6BranchShowing", "Mains/S1/R/Lamp", "Mains/S1/R/Stone", "Mains/S1/R/Soldier" }, GameSave.instance.df.deletePath);
     }
 
-    /// <summary>G10: S59Grids flips one tile at a time, rounds of three revert, and 5, 7, 8 after S5WYJ open the panel.</summary>
+    /// <summary>
+    /// G10: S59Grids flips one tile at a time, rounds of three revert, and 5, 7, 8 after S5WYJ open the panel; a page
+    /// closed mid-round and opened again starts a new round.
+    /// </summary>
     [Fact]
     public void GridTilesOpenThePanelOnlyOnFiveSevenEightAfterTheStep()
     {
         var r = Room(5);
-        var grid = Box(Game.Find("Secondary"), "S59GridsBG");
-        foreach (var n in new[] { "S59GridsBGScale", "S59GridsBlack", "S59GridsKeyPanel" }) Img(grid, n);
-        var opened = Img(grid, "S59GridOpen", false);
+        Transform grid = null;
+        GameObject opened = null;
+        S59Grids[] tiles = null;
+        Action page = () =>
+        {
+            grid = Box(Game.Find("Secondary"), "S59GridsBG");
+            foreach (var n in new[] { "S59GridsBGScale", "S59GridsBlack", "S59GridsKeyPanel" }) Img(grid, n);
+            opened = Img(grid, "S59GridOpen", false);
+            tiles = new[] { 5, 7, 8, 1 }.Select(i => { var t = Add<S59Grids>(grid, "T" + i); t.index = i; t.sp = new Sprite(); return t; }).ToArray();
+            grid.gameObject.SetActive(true);
+        };
+        page();
         var pinTu = Img(Game.Find("Mains/S5"), "S5LeftPinTuOpen", false);
-        var tiles = new[] { 5, 7, 8, 1 }.Select(i => { var t = Add<S59Grids>(grid, "T" + i); t.index = i; t.sp = new Sprite(); return t; }).ToArray();
         Tools.InitTool("S5ReadingGlass", "S5ReadingGlass", ToolType.CanRead);
         GameSave.instance.SaveTools();
-        grid.gameObject.SetActive(true);
         Show(r);
         Action<int> pick = i => { Host.Click(tiles.First(t => t.index == i).gameObject); Host.Wait(0.5f); };
 
         pick(5); pick(7); pick(8);
         Assert.False(opened.activeSelf);
         Assert.All(tiles, t => Assert.True(t.ima.raycastTarget && t.ima.sprite == null));
+        pick(1);
+        UnityEngine.Object.Destroy(grid.gameObject);
+        Host.Frame();
+        page();
+        Host.Frame();
         Steps.AddStep("S5WYJ");
         Host.Click(tiles[0].gameObject);
         pick(1);
@@ -189,6 +204,7 @@ public class SceneTests
         Assert.Same(tiles[1].sp, tiles[1].ima.sprite);
         pick(8);
         Assert.True(opened.activeSelf && pinTu.activeSelf);
+        Assert.All(tiles, t => Assert.True(t.ima.raycastTarget));
         Assert.Equal(new[] { "S59GridOpen", "T5", "T7", "T8", "T1" }, grid.Cast<Transform>().Select(t => t.name));
         Assert.Null(Tools.ToolRoot.Find("S5ReadingGlass"));
         Assert.Equal(3, GameSave.instance.df.deletePath.Length);
@@ -317,7 +333,7 @@ public class SceneTests
         Assert.Equal(new[] { "ja", "zh", "en" }, shown);
     }
 
-    /// <summary>G13: AutoFade, AutoScale and Shake still move after ten simulated seconds; Rotate_OnceEnable wobbles and is destroyed.</summary>
+    /// <summary>G13: AutoFade, AutoScale and Shake (on each axis asked) still move after ten simulated seconds; Rotate_OnceEnable wobbles and is destroyed.</summary>
     [Fact]
     public void LoopsRunOnTheSimulatedClock()
     {
@@ -327,6 +343,8 @@ public class SceneTests
         var scale = Add<AutoScale>(r, "Scale");
         var shake = Add<Shake>(r, "Shake");
         shake.shakeX = true; shake.randomDuration = false; shake.duration = 0.5f; shake.XS = 2;
+        var both = Add<Shake>(r, "Both");
+        both.shakeX = both.shakeY = true; both.randomDuration = false; both.duration = 0.5f; both.total = 2;
         var wobble = Add<Rotate_OnceEnable>(r, "Wobble");
         wobble.destory = true;
         var im = fade.GetComponent<Image>();
@@ -334,7 +352,7 @@ public class SceneTests
         Host.Wait(0.1f);
         Assert.True(In(wobble.transform.eulerAngles.z, 0, 30));
         for (int i = 0; i < 2; i++, Host.Wait(10.4f))
-            Assert.True(In(im.color.a, 0.2f, 1) && In(scale.transform.localScale.x, 1, 1.2f) && In(shake.transform.localScale.x, 1, 2));
+            Assert.True(In(im.color.a, 0.2f, 1) && In(scale.transform.localScale.x, 1, 1.2f) && In(shake.transform.localScale.x, 1, 2) && In(both.transform.localScale.y, 1, 2));
         Assert.True(wobble == null);
     }
 

@@ -156,7 +156,10 @@ public class ToolAndSaveTests
         Assert.Equal(new[] { "Key" }, Df.toolsHaving);
     }
 
-    /// <summary>G4: with a delay the item ignores taps, picks itself up, and unsaved it goes back hidden (falseNames).</summary>
+    /// <summary>
+    /// G4: with a delay the item ignores taps, picks itself up, and unsaved it goes back hidden (falseNames), as it
+    /// was; an unsaved item whose child image flew gets the child back.
+    /// </summary>
     [Fact]
     public void PickUpAfterDelayHidesUnsaved()
     {
@@ -165,6 +168,9 @@ public class ToolAndSaveTests
             var note = Part<PickUpTool>(r, "Note");
             note.autoPickupTime = 1f;
             note.save = false;
+            var card = Part<PickUpTool>(r, "Card");
+            card.save = false;
+            Img(card.transform, "Face").transform.localPosition = new Vector3(5, 0, 0);
         });
         var go = Go("Mains/S1/Note");
         Assert.False(Host.Click(go));
@@ -173,8 +179,17 @@ public class ToolAndSaveTests
         Host.Wait(1.5f);
         Assert.NotNull(Tools.ToolRoot.Find("Note"));
         Assert.True(!go.activeSelf && go.GetComponent<Image>().raycastTarget && go.transform.parent == Game.Find("Mains/S1"));
+        Assert.True(go.GetComponent<Image>().color == Color.white);
         Assert.Equal(new[] { "Mains/S1/Note" }, Df.falseNames);
         Assert.Null(Df.deletePath);
+
+        var card = Go("Mains/S1/Card");
+        Assert.True(Host.Click(card));
+        Host.Wait(1f);
+        Assert.NotNull(Tools.ToolRoot.Find("Card"));
+        var face = card.transform.Find("Face");
+        Assert.True(!card.activeSelf && face != null && face.localPosition == new Vector3(5, 0, 0) && face.localScale == Vector3.one);
+        Assert.True(card.GetComponent<Image>().color == Color.white && face.GetComponent<Image>().color == Color.white && face.GetComponent<Image>().raycastTarget);
     }
 
     /// <summary>G5: Put refuses a missing step; then it uses the tool, shows and hides in two stages, and saves.</summary>
@@ -206,7 +221,7 @@ public class ToolAndSaveTests
         Host.Wait(0.6f);
         Assert.True(Go("Mains/S1/Open").activeSelf && Go("Mains/S1/Prize").activeSelf && Game.Find("Mains/S1/Shut") != null);
         Host.Wait(0.4f);
-        Assert.Null(Game.Find("Mains/S1/Shut"));
+        Assert.False(Go("Mains/S1/Shut").activeSelf);
         Assert.Equal(0, Tools.ToolRoot.childCount);
         Assert.Equal(new[] { "lit", "unlocked" }, Df.finishSteps);
         Assert.Equal(new[] { "Mains/S1/Sign", "Mains/S1/Open", "Mains/S1/Prize" }, Df.openPath);
