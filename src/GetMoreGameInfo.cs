@@ -54,14 +54,15 @@ public class GetMoreGameInfo : MonoBehaviour
         imas = new List<Sprite>();
         for (int i = 0; urls != null && i < urls.Length; i++)
         {
-            // The image name is the fifth character from the end of the line. Failed images are
-            // skipped, so imas can hold fewer entries than urls and its indices may not match.
+            // The image name is the fifth character from the end of the line. A failed image is
+            // null, so imas keeps the indices of urls.
             string ima = serverAddress + urls[i].Substring(urls[i].Length - 5, 1) + ".JPG";
             WWW www = new WWW(ima);
             yield return www;
             if (www.error != null)
             {
                 Debug.Log(www.error);
+                imas.Add(null);
             }
             else
             {

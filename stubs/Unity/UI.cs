@@ -59,7 +59,7 @@ namespace UnityEngine.UI
         public bool raycastTarget
         {
             get { return raycast; }
-            set { if (destroyed && value != raycast) throw new MissingReferenceException("The object of type 'Image' has been destroyed but you are still trying to access it."); raycast = value; }
+            set { if (destroyed && value != raycast) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); raycast = value; }
         }
     }
     public class MaskableGraphic : Graphic { }

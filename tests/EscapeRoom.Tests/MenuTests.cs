@@ -80,6 +80,7 @@ public class MenuTests
         Assert.Contains("11日本", ReadXml.tipsAll.Keys);
     }
 
+    /// <summary>M8, M9: the list's config ends with a newline, and its last game has no image on the server (a blank button).</summary>
     [Fact]
     public void TheServersConfigTurnsTheReviewSwitchOnAndTheMoreGamesListLeavesThisGameOut()
     {
@@ -92,11 +93,14 @@ public class MenuTests
         Host.Frame();
 
         var games = GameObject.Find("/Canvas/Panel/MoreGames/Content").transform;
-        Assert.Equal(2, games.childCount);
+        Assert.Equal(3, games.childCount);
         Assert.Equal(8, games.GetChild(1).GetComponent<Image>().sprite.texture.width);
+        Assert.Null(games.GetChild(2).GetComponent<Image>().sprite);
         Assert.Null(GameObject.Find("/Canvas/Panel/MoreGames/Loading"));
         Host.Click(games.GetChild(1).gameObject);
         Assert.Contains("OpenURL: http://127.0.0.1:8765/games/b.html", log.ToString());
+        Host.Click(games.GetChild(2).gameObject);
+        Assert.Contains("OpenURL: http://127.0.0.1:8765/games/d.html", log.ToString());
     }
 
     [Fact]
