@@ -2,9 +2,9 @@ using UnityEngine;
 
 public class EachSecondsDo : MonoBehaviour {
     public static System.Action DoSeconds3_NotDoing = () => {};
-    public static System.Action DoSeconds75 = () => {};
+    public static System.Action DoSeconds5 = () => {};
     float seconds3;
-    float seconds75;
+    float seconds5;
     void Update () {
         if (Input.GetMouseButtonDown(0) || Input.touchCount > 0) {
             seconds3 = Time.time;
@@ -13,7 +13,7 @@ public class EachSecondsDo : MonoBehaviour {
         if (Time.time - seconds3 > 3f) {
             Seconds3Fun();
         }
-        if (Time.time - seconds75 > 5f) {
+        if (Time.time - seconds5 > 5f) {
             Seconds5Fun();
         }
     }
@@ -22,7 +22,7 @@ public class EachSecondsDo : MonoBehaviour {
         seconds3 = Time.time;
     }
     private void Seconds5Fun () {
-        DoSeconds75();
-        seconds75 = Time.time;
+        DoSeconds5();
+        seconds5 = Time.time;
     }
 }

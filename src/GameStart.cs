@@ -54,11 +54,11 @@ public class GameStart : MonoBehaviour
                 PanelManager.pageRoot.Find("VagueMain").GetComponent<Image>().sprite = vagueMains[level - 1];
             }
         }
-        EachSecondsDo.DoSeconds75 += CheckInterNet;
+        EachSecondsDo.DoSeconds5 += CheckInterNet;
         ADManager.Instance.ShowIntersect();
     }
     /// <summary>
-    /// Runs on the EachSecondsDo.DoSeconds75 event. The network prompt is shown only when the
+    /// Runs on the EachSecondsDo.DoSeconds5 event. The network prompt is shown only when the
     /// system language is Chinese and the device has no internet reachability.
     /// </summary>
     void CheckInterNet()
