@@ -6,14 +6,14 @@ public class S4LampMoveDown : MonoBehaviour {
     public Transform pos;
 
 	void Start () {
-        Invoke("MMMMove", 2.5f);
+        Invoke("MoveDown", 2.5f);
         // The end state is saved first, so a reload shows the lamp at pos even if the 2.5s move
         // never runs.
         GameSave.instance.SaveOpenPath(pos);
         GameSave.instance.SaveDeletePath(transform);
 	}
 
-    private void MMMMove()
+    private void MoveDown()
     {
         transform.DOMove(pos.position, 0.8f).OnKill(()=> {
             pos.gameObject.SetActive(true);
