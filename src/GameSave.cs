@@ -170,7 +170,7 @@ public class GameSave : MonoBehaviour
     /// Adds a finished step to the save, with no duplicates. The list is rebuilt because
     /// DataForSave stores plain arrays.
     /// </summary>
-    public void SaveStep(string strs)
+    public void SaveStep(string step)
     {
         if (instance.df.finishSteps != null && instance.df.finishSteps.Length > 0)
         {
@@ -179,12 +179,12 @@ public class GameSave : MonoBehaviour
             {
                 list.Add(s);
             }
-            if (!list.Contains(strs)) list.Add(strs);
+            if (!list.Contains(step)) list.Add(step);
             instance.df.finishSteps = list.ToArray();
         }
         else
         {
-            instance.df.finishSteps = new string[] { strs };
+            instance.df.finishSteps = new string[] { step };
         }
         SaveDataToJson();
     }
@@ -201,7 +201,7 @@ public class GameSave : MonoBehaviour
     IEnumerator DelaySaveTools()
     {
         yield return new WaitForSeconds(0.1f);
-        List<string> s1 = new List<string>();
+        List<string> havingLs = new List<string>();
         List<string> list = new List<string>();
         List<int> typeLs = new List<int>();
         List<int> numLs = new List<int>();
@@ -213,7 +213,7 @@ public class GameSave : MonoBehaviour
         }
         foreach (Transform t in Tools.ToolRoot)
         {
-            s1.Add(t.name);
+            havingLs.Add(t.name);
             if (!list.Contains(t.name))
             {
                 list.Add(t.name);
@@ -225,7 +225,7 @@ public class GameSave : MonoBehaviour
             readnameLs.Add(cot.readName);
         }
         instance.df.toolsGot = list.ToArray();
-        instance.df.toolsHaving =s1.ToArray();
+        instance.df.toolsHaving =havingLs.ToArray();
         instance.df.toolsType =typeLs.ToArray();
         instance.df.toolsTimes = numLs.ToArray();
         instance.df.toolsCombineName = combnameLs.ToArray();
@@ -320,12 +320,12 @@ public class GameSave : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the stored save for level l by writing an empty string, which Awake treats as no
+    /// Clears the stored save for the level by writing an empty string, which Awake treats as no
     /// save. It also clears the steps held in memory.
     /// </summary>
-    public void DeletData(int l)
+    public void DeletData(int level)
     {
-        PlayerPrefs.SetString("Y"+l, string.Empty);
+        PlayerPrefs.SetString("Y"+level, string.Empty);
         Steps.ClearSteps();
     }
 
@@ -337,20 +337,19 @@ public class GameSave : MonoBehaviour
     public static string GetEntirePath(Transform tr)
     {
         if (tr == null) return string.Empty;
-        string str = string.Empty;
-        return GetEntirePath(tr, str);
+        return GetEntirePath(tr, string.Empty);
     }
-    static string GetEntirePath(Transform tr, string empty)
+    static string GetEntirePath(Transform tr, string path)
     {
         if (tr.parent != null && tr.parent.name != "Panel")
         {
-            if (empty == string.Empty)
-                empty = tr.name;
+            if (path == string.Empty)
+                path = tr.name;
 
-            empty = empty.Insert(0, tr.parent.name + "/");
-            empty = GetEntirePath(tr.parent, empty);
+            path = path.Insert(0, tr.parent.name + "/");
+            path = GetEntirePath(tr.parent, path);
         }
-        return empty;
+        return path;
     }
 }
 /// <summary>
