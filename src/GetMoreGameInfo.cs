@@ -30,11 +30,11 @@ public class GetMoreGameInfo : MonoBehaviour
         else
         {
             Debug.Log(txt.text);
-            string[] str = txt.text.Split(new char[] { '\n' });
+            string[] lines = txt.text.Split(new char[] { '\n' });
             List<string> files = new List<string>();
-            for (int i = 0; i < str.Length; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
-                string s = str[i].Trim();
+                string s = lines[i].Trim();
                 // A line too short for its "#image#id" ending, such as the empty one after a last
                 // newline, is skipped.
                 if (s.Length < 6)
@@ -43,8 +43,8 @@ public class GetMoreGameInfo : MonoBehaviour
                 }
                 // Each line's last three characters are compared with PJSwitch.ID, and a matching
                 // line is left out.
-                string e = s.Substring(s.Length - 3, 3);
-                if (e!=PJSwitch.ID)
+                string id = s.Substring(s.Length - 3, 3);
+                if (id!=PJSwitch.ID)
                 {
                     files.Add(s);
                 }

@@ -8,10 +8,10 @@ public class ShowToDeTool : MonoBehaviour
     {
         // Removes the named tool once this object appears; absent tools are skipped without
         // saving.
-        var j = Tools.ToolRoot.Find(toolsName);
-        if (j != null)
+        var tool = Tools.ToolRoot.Find(toolsName);
+        if (tool != null)
         {
-            Destroy(j.gameObject);
+            Destroy(tool.gameObject);
             GameSave.instance.SaveTools();
         }
     }
