@@ -22,9 +22,8 @@ public class NetworkManager {
             request.CachePolicy = new RequestCachePolicy(RequestCacheLevel.NoCacheNoStore);
             using HttpWebResponse response = (HttpWebResponse)await Task.Factory.FromAsync(request.BeginGetResponse, request.EndGetResponse, null);
             if (response.StatusCode == HttpStatusCode.OK) {
-                string t = response.Headers["date"];
-                var newT = DateTime.ParseExact(t, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
-                return newT; 
+                string date = response.Headers["date"];
+                return DateTime.ParseExact(date, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
             } else {
                 WWW w = new WWW("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1");
                 while (!w.isDone) {
@@ -70,8 +69,7 @@ public class NetworkManager {
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
                 doc.LoadXml(s);
-                string result = doc.GetElementsByTagName("query").Item(0).ChildNodes[2].InnerText.ToString();
-                return result;
+                return doc.GetElementsByTagName("query").Item(0).ChildNodes[2].InnerText;
             } else {
                 return string.Empty;
             }

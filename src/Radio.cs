@@ -27,7 +27,7 @@ public class Radio : MonoBehaviour, IPointerClickHandler
         // activeCount becomes the 1-based position of the last active child, or 0 when none is
         // active. For example, with 3 children and the first two lit, it is 2, and the click
         // lights the first three.
-        activeCount = default;
+        activeCount = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             if (transform.GetChild(i).gameObject.activeInHierarchy)
